@@ -17,12 +17,6 @@ namespace Subassembly
 
 		static Via_ferrocarril_Simple()
 		{
-			_subassemblyProxy = null;
-			_DrawMethod = null;
-			_GetLogicalNamesMethod = null;
-			_GetInputParametersMethod = null;
-			_GetOutputParametersMethod = null;
-
 			string assemblyFolder = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 			string proxyDllPath = Path.Combine(assemblyFolder, "a32a12f88cee4349bd78618ecce762bf_Proxy.dll");
 			string applicationFolder = Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath);
